@@ -213,6 +213,16 @@ public class FlagManager : MonoBehaviour
         overlap.Remove(go);
     }
 
+    // The player's trigger is the box drawn by OnDrawGizmosSelected.
+    private void OnTriggerEnter2D(Collider2D other)
+    {
+        AddOverlap(other.gameObject);
+    }
+    private void OnTriggerExit2D(Collider2D other)
+    {
+        RemoveOverlap(other.gameObject);
+    }
+
     /// <summary>
     /// Objects are collected first because removing from overlap while iterating it would throw.
     /// </summary>
