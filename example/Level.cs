@@ -67,7 +67,7 @@ public class Level
 
         Thing("Bush", "Bush", 2, 0);
         Thing("Flag", "Flag", 3, 0);
-        foreach ((string tag, float x) in new[] { ("Rock", 1f), ("Flower", -1f), ("Star", -2f), ("PokeEmpty", -3f) })
+        foreach ((string tag, float x) in new[] { ("Rock", 1f), ("Flower", -1f), ("Star", -2f), ("PokeEmpty", -3f), ("Pad", -4f) })
         {
             Thing(tag, tag, x, 0, typeof(Rigidbody2D));
         }

@@ -59,7 +59,7 @@ public class JobTests
         return Engine.objects.Last(o => o.name.EndsWith("(Clone)"));
     }
 
-    private static void AssertRopeDropped(GameObject block)
+    private static void AssertRopeDropped(GameObject block, GameObject pad)
     {
         Actions actions = Level.Find("Player").GetComponent<Actions>();
         Assert.True(actions.ropeRenderer.enabled);
@@ -68,13 +68,14 @@ public class JobTests
         Assert.Equal(block.transform.position + new Vector3(0, -0.5f, 0), actions.startRope);
         Assert.Equal(block.transform.position + new Vector3(0, -3, 0), actions.endRope);
         Assert.All(Engine.objects.Where(o => o.transform.parent == block.transform), o => Assert.True(o.active));
-        Assert.DoesNotContain(Engine.objects, o => o.tag == "Pad");
+        Assert.DoesNotContain(pad, Engine.objects);
     }
 
     [Fact]
     public void MenuListsTheFittingActionsAndRunsTheChosenOne()
     {
         Enter("Player", "Flag");
+        Enter("Player", "Rock");
         Press(KeyCode.E);
         Assert.Equal(0, Time.timeScale);
         Assert.Equal("screen:\n  12.5: \"Put it down\" [Cursor]\n  -12.5: \"Read the flag\"\n  -100: [Gamepad]", Program.Screen());
@@ -230,9 +231,10 @@ public class JobTests
     public void BreakableBlockTakesARopeAndBreaksIntoTwoRocks()
     {
         GameObject block = Level.Find("Block");
-        Engine.Collide(Throw(5, 2), block);
+        GameObject pad = Throw(5, 2);
+        Engine.Collide(pad, block);
         Frame();
-        AssertRopeDropped(block);
+        AssertRopeDropped(block, pad);
         menuObject.SelectItem((int)Items.item.Rock);
         GameObject rock = Throw(5, 2);
         Engine.Collide(rock, block);
@@ -257,9 +259,10 @@ public class JobTests
     public void ItemBlockGivesItsShroomOnlyOnceAndTakesARope()
     {
         GameObject block = Level.Find("ItemBlock");
-        Engine.Collide(Throw(7, 2), block);
+        GameObject pad = Throw(7, 2);
+        Engine.Collide(pad, block);
         Frame();
-        AssertRopeDropped(block);
+        AssertRopeDropped(block, pad);
         menuObject.SelectItem((int)Items.item.Rock);
         Engine.Collide(Throw(7, 2), block);
         Frame();
@@ -280,9 +283,10 @@ public class JobTests
     public void GrappleBoxTakesARopeFromAPadInItsTrigger()
     {
         GameObject box = Level.Find("GrappleBox");
-        Engine.Trigger("OnTriggerEnter2D", box, Throw(9, 3));
+        GameObject pad = Throw(9, 3);
+        Engine.Trigger("OnTriggerEnter2D", box, pad);
         Frame();
-        AssertRopeDropped(box);
+        AssertRopeDropped(box, pad);
     }
 
     [Fact]
