@@ -44,9 +44,10 @@ public static class Program
             for (int i = 0; i < frames; i++)
             {
                 Engine.Frame(keys);
-                if (Screen() != shown)
+                string screen = Screen();
+                if (screen != shown)
                 {
-                    Console.WriteLine(shown = Screen());
+                    Console.WriteLine(shown = screen);
                 }
             }
         }
