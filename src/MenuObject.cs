@@ -156,8 +156,7 @@ public class MenuObject : MonoBehaviour
 
     private void throwItem()
     {
-        // Unknown tags keep this empty object, so Instantiate then copies an empty object.
-        GameObject projectileToSpawn = new GameObject();
+        GameObject projectileToSpawn;
         if (localTag == "Flower")
         {
             projectileToSpawn = Flower;
@@ -185,6 +184,10 @@ public class MenuObject : MonoBehaviour
         }else if (localTag == "DeadGoomba")
         {
             projectileToSpawn = DeadGoomba;
+        }else
+        {
+            // Unknown tags have no prefab, so Instantiate then copies an empty object.
+            projectileToSpawn = new GameObject();
         }
 
 
@@ -204,8 +207,8 @@ public class MenuObject : MonoBehaviour
         {
             player.GetComponent<Mvt>().isFlip = !player.GetComponent<Mvt>().isFlip;
             player.GetComponent<SpriteRenderer>().flipX = !player.GetComponent<SpriteRenderer>().flipX;
-            // handpos is mirrored along x, so the hand swaps sides with the sprite.
-            player.GetComponent<Mvt>().handTransform.localPosition = new Vector3(-player.GetComponent<Mvt>().handpos, player.GetComponent<Mvt>().handTransform.localPosition.y, 0);
+            // handpos is mirrored along x when flipped, so the hand swaps sides with the sprite.
+            player.GetComponent<Mvt>().handTransform.localPosition = new Vector3(player.GetComponent<Mvt>().isFlip ? -player.GetComponent<Mvt>().handpos : player.GetComponent<Mvt>().handpos, player.GetComponent<Mvt>().handTransform.localPosition.y, 0);
         }
 
         // Speed grows with distance: a cursor 4 units away gives 10 units per second.
@@ -220,7 +223,7 @@ public class MenuObject : MonoBehaviour
     //depose the stored object
     public void RealeaseItem()
     {
-        GameObject projectileToSpawn = new GameObject();
+        GameObject projectileToSpawn;
         if (localTag == "Flower")
         {
             projectileToSpawn = Flower;
@@ -256,6 +259,10 @@ public class MenuObject : MonoBehaviour
         else if (localTag == "DeadGoomba")
         {
             projectileToSpawn = DeadGoomba;
+        }
+        else
+        {
+            projectileToSpawn = new GameObject();
         }
 
         GameObject go = Instantiate(projectileToSpawn, hand.transform.position, Quaternion.identity);

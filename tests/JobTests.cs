@@ -83,6 +83,7 @@ public class JobTests
         Assert.Equal(1, Time.timeScale);
         Assert.Equal("screen:", Program.Screen());
         Assert.Equal(new Vector3(0.5f, 0, 0), Level.Find("Pad(Clone)").transform.position);
+        Assert.False(Exists("New Game Object"));
     }
 
     [Fact]
@@ -170,7 +171,12 @@ public class JobTests
         Assert.True(player.GetComponent<SpriteRenderer>().flipX);
         Assert.True(player.GetComponent<Mvt>().isFlip);
         Assert.Contains("startThrowing", player.GetComponent<Animator>().triggers);
+        Assert.False(Exists("New Game Object"));
         Assert.Equal("screen:", Program.Screen());
+        menuObject.SelectItem((int)Items.item.Rock);
+        Throw(4, 0);
+        Assert.Equal(new Vector3(0.5f, 0, 0), Level.Find("Hand").transform.position);
+        Assert.False(player.GetComponent<SpriteRenderer>().flipX);
     }
 
     [Fact]
