@@ -21,7 +21,7 @@ public class Comments : MonoBehaviour
         dialogue = new List<string>();
         disp = false;
 
-        displayCanvas.gameObject.SetActive(false);
+        displayCanvas.SetActive(false);
     }
 
     public void displayComment(List<string> comm)
@@ -31,7 +31,7 @@ public class Comments : MonoBehaviour
         disp = true;
         // An empty list throws here, because index 0 does not exist.
         commentText.text = dialogue[curr];
-        displayCanvas.gameObject.SetActive(true);
+        displayCanvas.SetActive(true);
         // Pauses physics and timed updates until the last line is dismissed.
         Time.timeScale = 0;
     }
@@ -53,7 +53,7 @@ public class Comments : MonoBehaviour
     private void hideDisp()
     {
         disp = false;
-        displayCanvas.gameObject.SetActive(false);
+        displayCanvas.SetActive(false);
         Time.timeScale = 1;
     }
 

@@ -272,7 +272,7 @@ public class FlagManager : MonoBehaviour
         // Realtime wait, so burning still finishes while menus or comments hold timeScale at 0.
         yield return new WaitForSecondsRealtime(4f);
         Destroy(sparks);
-        Destroy(target.gameObject);
+        Destroy(target);
     }
 
     

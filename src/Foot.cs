@@ -44,7 +44,7 @@ public class Foot : MonoBehaviour
         }
 
         // Read on entry, before the landing contact has slowed the body.
-        float verticalMomentum = (GetComponentInParent<Rigidbody2D>().velocity).y;
+        float verticalMomentum = GetComponentInParent<Rigidbody2D>().velocity.y;
         if (verticalMomentum < fallLimite)
         {
             playerSounds.PlayLegBreak();

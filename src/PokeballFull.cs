@@ -14,7 +14,7 @@ public class PokeballFull : MonoBehaviour
             Debug.Log("I choose you GOOMBA!");
             var go =Instantiate(monster, transform.position, transform.rotation, null);
             // Activated explicitly because the stored monster reference may be inactive.
-            go.gameObject.SetActive(true);
+            go.SetActive(true);
             Destroy(gameObject);
         }
     }
