@@ -7,12 +7,12 @@ using Xunit;
 /// <summary>
 /// Each test builds the level as the example does, then drives it with frames, keys and contacts.
 /// </summary>
-public class JobTests
+public class LevelTests
 {
     private readonly MenuObject menuObject;
     private readonly GameObject player;
 
-    public JobTests()
+    public LevelTests()
     {
         new Level();
         Frame();
